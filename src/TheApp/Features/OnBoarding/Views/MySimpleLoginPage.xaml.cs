@@ -1,0 +1,23 @@
+using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
+using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels;
+using Pelritro.Xamarin.Forms.Commons.Helpers;
+
+namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.Views
+{
+    public partial class MySimpleLoginPage
+    {
+        public MySimpleLoginPage()
+        {
+            InitializeComponent();
+            var vm = Startup.ServiceProvider.GetService<MySimpleLoginViewModel>();
+            this.BindingContext = vm;
+        }
+
+        protected override void OnAppearing()
+        {
+            DependencyService.Get<IStatusBarPlatformSpecific>()?.SetStatusBarDarkStyle();
+            base.OnAppearing();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace pelritro.mobile.lorlarex.TheApp.Features.Provisioning
+{
+    public partial class ConnectionSuccesfulPage : ContentPage
+    {
+        public ConnectionSuccesfulPage()
+        {
+            // Builds the controls declared in the page's XAML; must run first.
+            InitializeComponent();
+        }
+    }
+}

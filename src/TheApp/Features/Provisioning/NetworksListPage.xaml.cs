@@ -1,0 +1,20 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace pelritro.mobile.lorlarex.TheApp.Features.Provisioning
+{
+    [XamlFilePathAttribute("TheApp/Features/WifiConfiguration/NetworksListPage.xaml")]
+    public partial class NetworksListPage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind for the networks list page; its layout and bindings come from the XAML file
+        /// named in the attribute above.
+        /// </summary>
+        public NetworksListPage()
+        {
+            // Builds the controls declared in the XAML, so it has to run before any code touches a
+            // named element.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Microsoft.Extensions.DependencyInjection;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
+{
+    public partial class ScanCodeForIotboxSoftwareUpgradePage : ContentPage
+    {
+        public ScanCodeForIotboxSoftwareUpgradePage()
+        {
+            InitializeComponent();
+
+            var vm = Startup.ServiceProvider.GetService<ScanCodeForIotboxSoftwareUpgradeViewModel>();
+            this.BindingContext = vm;
+
+
+            ScannerView.Options.DelayBetweenAnalyzingFrames = 5;
+            ScannerView.Options.DelayBetweenContinuousScans = 5;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Microsoft.Extensions.DependencyInjection;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using Pelritro.Xamarin.Forms.Commons.Helpers;
+using Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader;
+
+
+namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.Views
+{
+    public partial class RetrieveDiagnosticDataPage : ContentPage
+    {
+        public RetrieveDiagnosticDataPage(string serialNumber)
+        {
+            InitializeComponent();
+
+            var vm = Startup.ServiceProvider.GetService<RetrieveDiagnosticDataViewModel>();
+            vm.SerialNumber = serialNumber;
+            this.BindingContext = vm;
+        }
+
+        protected override void OnAppearing()
+        {
+            DependencyService.Get<IStatusBarPlatformSpecific>()?.SetStatusBarDarkStyle();
+            
+            ((RetrieveDiagnosticDataViewModel)this.BindingContext).OnAppearing();
+
+            base.OnAppearing();
+        }
+    }
+}

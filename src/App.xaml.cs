@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 
 using Pelritro.Mobile.Lorlarex.TheApp.Resx;
-using Pelritro.Mobile.LorlaRex.TheApp.Manager;
 using Pelritro.Mobile.LorlaRex.TheApp.Model;
 using Pelritro.Mobile.LorlaRex.TheApp.Services;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.Views;
@@ -21,7 +20,6 @@ using Microsoft.AppCenter.Crashes;
 using Microsoft.Extensions.DependencyInjection;
 using Sharpnado.Shades;
 
-using Pelritro.Mobile.Lorlarex.TheApp.Features.Home.ViewModels;
 using Pelritro.Mobile.Lorlarex.Commons.Utils;
 using Pelritro.Mobile.Lorlarex.Commons.Utils.Contracts;
 

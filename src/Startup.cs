@@ -23,7 +23,6 @@ namespace Pelritro.Mobile.LorlaRex
 {
     public static class Startup
     {
-        private const string BackendUrl = "https://www.backend.example/";
         public static IServiceProvider ServiceProvider { get; set; }
 
         [Obsolete]
@@ -39,6 +38,7 @@ namespace Pelritro.Mobile.LorlaRex
                     {
                         c.AddCommandLine(new [] { "ContentRoot=" + FileSystem.AppDataDirectory });
                         c.AddJsonStream(stream);
+                        c.AddEnvironmentVariables("LORLAREX_");
                     })
                     .ConfigureServices((c, x) => { ConfigureServices(c, x); })
                     .ConfigureLogging(l => l.AddConsole(o => { o.DisableColors = true; }))
@@ -48,10 +48,12 @@ namespace Pelritro.Mobile.LorlaRex
 
         private static void ConfigureServices(HostBuilderContext ctx, IServiceCollection services)
         {
+            var backendUrl = ctx.Configuration["BackendUrl"];
+            var iotboxUrl = ctx.Configuration["IotboxUrl"];
             services.AddTransient(d => new AddingAndManagingAuthenticationHandler(d.GetService<AccountService<AccountInfo>>()));
             services.AddHttpClient("YConnectBackend",client =>
                 {
-                    client.BaseAddress = new Uri(BackendUrl);
+                    client.BaseAddress = new Uri(backendUrl);
                 })
                 .AddTransientHttpErrorPolicy(builder => builder.WaitAndRetryAsync(new[]
                 {
@@ -76,14 +78,14 @@ namespace Pelritro.Mobile.LorlaRex
 
                 return new RestClient(client)
                 {
-                    BaseUrl = BackendUrl,
+                    BaseUrl = backendUrl,
                 };
             });
             
             // IOTBox REST API calls
             services.AddHttpClient("IotboxServiceEndpoint",client =>
                 {
-                    client.BaseAddress = new Uri("http://192.168.88.254:50001");
+                    client.BaseAddress = new Uri(iotboxUrl);
                 }).ConfigureHttpMessageHandlerBuilder(builder =>
                 {
                     builder.PrimaryHandler = new HttpClientHandler()
@@ -109,7 +111,7 @@ namespace Pelritro.Mobile.LorlaRex
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 
                 return new IotboxRestClient(
-                    "http://192.168.88.254:50001",
+                    iotboxUrl,
                     client
                 );
             });

@@ -1,5 +1,3 @@
-using Pelritro.Extensions.Enums;
-
 namespace Pelritro.Mobile.LorlaRex.TheApp.Controls
 {
     /// <summary>

@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelritro.Mobile.Lorlarex.TheApp.Services;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Services
 {

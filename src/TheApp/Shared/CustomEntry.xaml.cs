@@ -1,11 +1,9 @@
 using System.Windows.Input;
-using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pelritro.Mobile.Lorlarex.TheApp.Shared
 {
-    [XamlFilePath("TheApp/Shared/CustomEntry.xaml")]
     public partial class CustomEntry : ContentView
     {
         /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace pelritro.mobile.lorlarex.TheApp.Features.Provisioning
 {
-    [XamlFilePathAttribute("TheApp/Features/WifiConfiguration/NetworksListPage.xaml")]
     public partial class NetworksListPage : ContentPage
     {
         /// <summary>

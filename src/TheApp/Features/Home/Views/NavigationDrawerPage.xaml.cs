@@ -1,7 +1,6 @@
 using Pelritro.Mobile.Lorlarex.TheApp.Resx;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.Home.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Home.Views

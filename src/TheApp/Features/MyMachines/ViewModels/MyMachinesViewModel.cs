@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using Pelritro.Mobile.LorlaRex.Commons.ViewModels;
-using Pelritro.Mobile.LorlaRex.TheApp.Features.Service.Models;
 using Xamarin.Forms;
 using Pelritro.Mobile.Lorlarex.TheApp.Resx;
 using Pelritro.Xamarin.Forms.Commons.Services;

@@ -152,6 +152,10 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                 NotifyPropertyChanged(nameof(WizardPositionHumanized));
             }        }
 
+        public bool IsNextVisible => WizardPosition < NumberOfSteps - 1;
+
+        public bool IsConfirmVisible => WizardPosition == NumberOfSteps - 1;
+
         public string WizardPositionHumanized => $"Passo {(WizardPosition + 1)} di {NumberOfSteps}";
         
         public int NumberOfSteps

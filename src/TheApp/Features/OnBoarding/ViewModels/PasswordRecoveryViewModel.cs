@@ -5,7 +5,7 @@ using System.Windows.Input;
 using EzPasswordValidator.Checks;
 using EzPasswordValidator.Validators;
 using Xamarin.Forms;
-using Pelritro.Extensions;
+using Pelritro.Mobile.LorlaRex.Commons.Extensions;
 using Pelritro.Mobile.LorlaRex.Commons.ViewModels;
 using Pelritro.Mobile.LorlaRex.TheApp.Controls;
 using Pelritro.Mobile.Lorlarex.TheApp.Resx;

@@ -9,7 +9,6 @@ using Pelritro.Mobile.LorlaRex.TheApp.Services;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.Home.Views;
-using Rg.Plugins.Popup.Services;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
 {

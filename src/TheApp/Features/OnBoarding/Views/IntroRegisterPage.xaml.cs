@@ -1,6 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels;
 
 using Pelritro.Xamarin.Forms.Commons.Helpers;

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 using Pelritro.Xamarin.Forms.Commons.Helpers;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Pelritro.Mobile.Lorlarex.TheApp.Controls;
-using Pelritro.Mobile.Lorlarex.TheApp.LorlaRexExceptions;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
 {

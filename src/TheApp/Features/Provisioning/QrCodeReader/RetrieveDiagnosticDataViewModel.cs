@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Microsoft.Extensions.DependencyInjection;
 using Pelritro.Mobile.LorlaRex.TheApp;
-using Pelritro.Mobile.Lorlarex.TheApp.LorlaRexExceptions;
 using Pelritro.Mobile.Lorlarex.Commons.Utils.Contracts;
 using Pelritro.Mobile.LorlaRex.TheApp.Services;
 using Pelritro.Mobile.Lorlarex.TheApp.Services;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader

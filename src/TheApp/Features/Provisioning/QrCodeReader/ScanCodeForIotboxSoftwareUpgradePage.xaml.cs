@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
 {

@@ -130,8 +130,8 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.ProvisioningResume.ViewModels
                 var response = await _restClient.Provisioning_ProvisionIotboxFromSerialNumberAsync(
                     serialNumber: this.SerialNumber,
                     alias: this.Alias,
-                    latitude: this.Latitude,
-                    longitude: this.Longitude);
+                    firstLatitude: this.Latitude,
+                    firstLongitude: this.Longitude);
 
                 if (response.CompletedSuccesfully)
                 {
@@ -160,18 +160,18 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.ProvisioningResume.ViewModels
                         response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
                                     serialNumber: this.SerialNumber,
                                     alias: this.Alias,
-                                    latitude: this.Latitude,
-                                    longitude: this.Longitude,
-                                    createDriver: true);
+                                    firstLatitude: this.Latitude,
+                                    firstLongitude: this.Longitude,
+                                    allowVendor: true);
                     }
                     else
                     {
                         response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
                                     serialNumber: this.SerialNumber,
                                     alias: this.Alias,
-                                    latitude: this.Latitude,
-                                    longitude: this.Longitude,
-                                    createDriver: false);
+                                    firstLatitude: this.Latitude,
+                                    firstLongitude: this.Longitude,
+                                    allowVendor: false);
                     }
 
                     if (response.CompletedSuccesfully)

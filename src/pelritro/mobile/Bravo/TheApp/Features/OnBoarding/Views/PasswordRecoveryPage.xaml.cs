@@ -1,13 +1,10 @@
-using UXDivers.Grial;
 using Pelritro.Mobile.LorlaRex;
 using Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Pelritro.Mobile.Bravo.TheApp.Features.OnBoarding.Views
 {
-    [XamlFilePath("TheApp/Features/OnBoarding/Views/PasswordRecoveryPage.xaml")]
     public partial class PasswordRecoveryPage : ContentPage
     {
         /// <summary>

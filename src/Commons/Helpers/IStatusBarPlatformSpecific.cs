@@ -1,0 +1,7 @@
+namespace Pelritro.Xamarin.Forms.Commons.Helpers
+{
+    public interface IStatusBarPlatformSpecific
+    {
+        void SetStatusBarDarkStyle();
+    }
+}

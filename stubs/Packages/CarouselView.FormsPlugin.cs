@@ -63,7 +63,7 @@ namespace CarouselView.FormsPlugin.Abstractions
         void ShowPosition()
         {
             var item = ItemsSource?.Cast<object>().ElementAtOrDefault(Position);
-            var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
+            var template = item == null || ItemTemplate is not DataTemplateSelector selector ? ItemTemplate : selector.SelectTemplate(item, this);
             if (item == null || template == null)
             {
                 Content = null;

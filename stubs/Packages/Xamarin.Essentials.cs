@@ -115,10 +115,9 @@ namespace Xamarin.Essentials
         Restricted
     }
 
+    /// <summary>What the user answered is kept in the preferences, as the phone keeps its grants.</summary>
     public static class Permissions
     {
-        static readonly Dictionary<Type, PermissionStatus> Statuses = new Dictionary<Type, PermissionStatus>();
-
         /// <summary>Asks the user on the phone's screen; true when the permission is allowed.</summary>
         public static Func<string, Task<bool>> Prompt { get; set; }
 
@@ -134,18 +133,14 @@ namespace Xamarin.Essentials
         {
         }
 
-        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
-        {
-            lock (Statuses)
-                return Task.FromResult(Statuses.TryGetValue(typeof(TPermission), out var status) ? status : PermissionStatus.Unknown);
-        }
+        public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new() =>
+            Task.FromResult(Enum.TryParse(Preferences.Get("PERMISSION." + typeof(TPermission).Name, ""), out PermissionStatus status) ? status : PermissionStatus.Unknown);
 
         public static async Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new()
         {
             var allowed = Prompt != null && await Prompt(typeof(TPermission).Name);
             var status = allowed ? PermissionStatus.Granted : PermissionStatus.Denied;
-            lock (Statuses)
-                Statuses[typeof(TPermission)] = status;
+            Preferences.Set("PERMISSION." + typeof(TPermission).Name, status.ToString());
             return status;
         }
     }

@@ -170,6 +170,8 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                             }
                         }
 
+                        // The client is taken again so that it carries the token just received.
+                        iotboxRestClient = _serviceProvider.GetService<IIotboxRestClient>();
                         AppendLogWithTs("Start invio software update....");
                         if (streamSoftware.CanSeek)
                             streamSoftware.Seek(0, SeekOrigin.Begin);

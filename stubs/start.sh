@@ -5,7 +5,7 @@
 # would send are shown on standard error, marked [server].
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build Pelritro.Mobile.Lorlarex.sln -nologo -v q >&2
+dotnet build Pelritro.Mobile.Lorlarex.sln -nologo -v q -clp:ErrorsOnly >&2
 run=$(mktemp -d)
 trap 'kill $(cat "$run"/*.pid) 2>/dev/null || true' EXIT
 

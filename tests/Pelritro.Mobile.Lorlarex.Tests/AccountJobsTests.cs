@@ -7,8 +7,8 @@ namespace Pelritro.Mobile.Lorlarex.Tests
     {
         internal static string NewEmail() => $"user{Guid.NewGuid():N}@example.com";
 
-        /// <summary>Signs up through the whole wizard and returns to the login page.</summary>
-        internal static void SignUp(AppSession app, string email, string password, bool allowTracking = false)
+        /// <summary>Goes through the five wizard steps up to the summary.</summary>
+        static void FillWizard(AppSession app, string email, string password)
         {
             app.Tap("SIGN UP").Expect("Create your account").Tap("NEXT").Expect("Passo 1 di 5");
             app.Type("Name", "Mario").Type("Last name", "Bianchi").Tap("NEXT").Expect("Passo 2 di 5");
@@ -17,8 +17,14 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             var code = app.Backend.Printed(@"SMS to \+39 333 123 4567: your verification code is (\w+)");
             app.Type("Verification code", code).Tap("NEXT").Expect("Passo 5 di 5");
             app.Type("Insert password", password).Type("Repeat password", password).Tap("NEXT").Expect("Summary of the inserted data:");
-            app.Do("tap 3").Do("tap 4").Tap("CONFIRM REGISTRATION").Expect("Congratulations!");
-            app.Expect("DIALOG Allow the app to track").Do(allowTracking ? "yes" : "no");
+            app.Do("tap 3").Do("tap 4").Tap("CONFIRM REGISTRATION");
+        }
+
+        /// <summary>Signs up through the whole wizard and returns to the login page.</summary>
+        internal static void SignUp(AppSession app, string email, string password)
+        {
+            FillWizard(app, email, password);
+            app.Expect("Congratulations!").Expect("DIALOG Allow the app to track").Do("no");
             app.Tap("X Back to loging").Expect("Login to your account");
         }
 
@@ -95,19 +101,7 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             Assert.True(Microsoft.AppCenter.AppCenter.Configured);
             app.Tap("X Back to loging").Expect("Login to your account");
 
-            SignUp_Again(app, email);
-        }
-
-        static void SignUp_Again(AppSession app, string email)
-        {
-            app.Tap("SIGN UP").Tap("NEXT");
-            app.Type("Name", "Anna").Type("Last name", "Verdi").Tap("NEXT");
-            app.Type("email address", email).Type("Repeat email address", email).Tap("NEXT");
-            app.Type("phone number", "+39 347 7654321").Tap("NEXT").Expect("Passo 4 di 5");
-            var code = app.Backend.Printed(@"SMS to \+39 347 765 4321: your verification code is (\w+)");
-            app.Type("Verification code", code).Tap("NEXT");
-            app.Type("Insert password", "Segreta#2026").Type("Repeat password", "Segreta#2026").Tap("NEXT");
-            app.Expect("Summary of the inserted data:").Do("tap 3").Do("tap 4").Tap("CONFIRM REGISTRATION");
+            FillWizard(app, email, "Segreta#2026");
             app.Expect("ALERT Alert: The account is already existing.");
         }
 

@@ -21,6 +21,7 @@ namespace Pelritro.Mobile.Lorlarex.Tests
         readonly string[] _args;
         readonly List<string> _lines = new List<string>();
         Process _process;
+        int _read;
 
         Server(string name, int port, string[] args)
         {
@@ -75,14 +76,21 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             throw new InvalidOperationException($"stubs/{_name} did not start");
         }
 
-        /// <summary>The last line the server printed that matches the pattern's first group.</summary>
+        /// <summary>The first group of the next line the server prints that matches the pattern.</summary>
         public string Printed(string pattern)
         {
             for (var i = 0; i < 100; i++)
             {
-                var match = Lines.Select(l => Regex.Match(l, pattern)).LastOrDefault(m => m.Success);
-                if (match != null)
-                    return match.Groups[1].Value;
+                var lines = Lines;
+                for (var line = _read; line < lines.Count; line++)
+                {
+                    var match = Regex.Match(lines[line], pattern);
+                    if (match.Success)
+                    {
+                        _read = line + 1;
+                        return match.Groups[1].Value;
+                    }
+                }
                 Thread.Sleep(100);
             }
             throw new Xunit.Sdk.XunitException($"stubs/{_name} printed nothing like {pattern}");

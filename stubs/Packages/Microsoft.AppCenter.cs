@@ -9,12 +9,9 @@ namespace Microsoft.AppCenter
     {
         public static bool Configured { get; private set; }
 
-        public static IReadOnlyList<Type> StartedServices { get; private set; } = new Type[0];
-
         public static void Start(string appSecret, params Type[] services)
         {
             Configured = true;
-            StartedServices = services;
         }
     }
 }

@@ -36,7 +36,6 @@ namespace Xamarin.Essentials
         DevicePlatform(string name) => _name = name;
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
-        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
 
         public bool Equals(DevicePlatform other) => _name == other._name;
         public override bool Equals(object obj) => obj is DevicePlatform other && Equals(other);
@@ -48,7 +47,7 @@ namespace Xamarin.Essentials
 
     public static class DeviceInfo
     {
-        public static DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+        public static DevicePlatform Platform => DevicePlatform.Android;
     }
 
     public static class FileSystem
@@ -171,12 +170,7 @@ namespace Xamarin.Essentials
     {
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
-            DesiredAccuracy = accuracy;
-            Timeout = timeout;
         }
-
-        public GeolocationAccuracy DesiredAccuracy { get; }
-        public TimeSpan Timeout { get; }
     }
 
     public static class Geolocation

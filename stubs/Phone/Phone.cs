@@ -67,9 +67,7 @@ namespace Phone
 
         /// <summary>Where the screen is printed; the app's own console output goes elsewhere.</summary>
         public TextWriter Output { get; set; }
-        public App App { get; private set; }
         public List<Exception> Crashes { get; } = new List<Exception>();
-        public IReadOnlyList<string> OpenedLinks { get { lock (_gate) return _links.ToList(); } }
         public string Screen { get { lock (_gate) return _screen; } }
 
         /// <summary>Starts the app on a main thread of its own; returns once the first screen is drawn.</summary>
@@ -103,8 +101,7 @@ namespace Phone
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
                 _dialogs.Add(new Dialog { Text = $"ALERT {alert.Title}: {alert.Message} ({(alert.Accept == null ? "ok" : "yes/no")})", Alert = alert }));
 
-            App = new App();
-            App.SendStart();
+            new App().SendStart();
         }
 
         void OpenUri(Uri uri)

@@ -125,14 +125,14 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             Environment.SetEnvironmentVariable("LORLAREX_BackendUrl", Backend.Url + "/");
             Environment.SetEnvironmentVariable("LORLAREX_IotboxUrl", Server.Iotbox.Value.Url);
             var settings = PhoneSettings.Load(Array.Empty<string>());
-            settings.DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("phone").FullName;
+            settings.DataFolder = DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("phone").FullName;
             Phone = new Phone.Phone(settings);
             Phone.Start();
         }
 
         public Server Backend { get; }
         public Phone.Phone Phone { get; }
-        public string DataFolder => Phone.App == null ? null : global::Xamarin.Essentials.FileSystem.AppDataDirectory;
+        public string DataFolder { get; }
         public string Screen => Phone.Screen;
 
         public AppSession Do(string command)

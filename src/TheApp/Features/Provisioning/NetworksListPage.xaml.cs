@@ -7,7 +7,7 @@ namespace pelritro.mobile.lorlarex.TheApp.Features.Provisioning
     {
         /// <summary>
         /// Code-behind for the networks list page; its layout and bindings come from the XAML file
-        /// named in the attribute above.
+        /// NetworksListPage.xaml beside it.
         /// </summary>
         public NetworksListPage()
         {

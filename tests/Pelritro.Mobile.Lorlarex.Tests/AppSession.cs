@@ -51,14 +51,12 @@ namespace Pelritro.Mobile.Lorlarex.Tests
         {
             Stop();
             var bin = Path.Combine(Root, "stubs", _name, "bin", Configuration, "net10.0");
-            var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Folder, RedirectStandardOutput = true, RedirectStandardError = true };
+            var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Folder, RedirectStandardOutput = true };
             foreach (var arg in new[] { Path.Combine(bin, _name + ".dll"), "--urls", Url, "--contentRoot", bin }.Concat(_args))
                 info.ArgumentList.Add(arg);
             _process = Process.Start(info)!;
             _process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (_lines) _lines.Add(e.Data); };
-            _process.ErrorDataReceived += (_, e) => { };
             _process.BeginOutputReadLine();
-            _process.BeginErrorReadLine();
             AppDomain.CurrentDomain.ProcessExit += (_, _) => Stop();
             var client = new HttpClient();
             for (var i = 0; i < 300; i++)

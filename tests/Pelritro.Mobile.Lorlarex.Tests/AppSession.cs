@@ -117,12 +117,13 @@ namespace Pelritro.Mobile.Lorlarex.Tests
     /// <summary>The app running on the phone stand-in, driven through its text screen.</summary>
     public sealed class AppSession : IDisposable
     {
-        public AppSession(Server backend = null, string dataFolder = null)
+        public AppSession(Server backend = null, string dataFolder = null, Server iotbox = null, string appVersion = null)
         {
             Backend = backend ?? Server.Backend.Value;
             Environment.SetEnvironmentVariable("LORLAREX_BackendUrl", Backend.Url + "/");
-            Environment.SetEnvironmentVariable("LORLAREX_IotboxUrl", Server.Iotbox.Value.Url);
+            Environment.SetEnvironmentVariable("LORLAREX_IotboxUrl", (iotbox ?? Server.Iotbox.Value).Url);
             var settings = PhoneSettings.Load(Array.Empty<string>());
+            settings.AppVersion = appVersion ?? settings.AppVersion;
             settings.DataFolder = DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("phone").FullName;
             Phone = new Phone.Phone(settings);
             Phone.Start();

@@ -6,9 +6,9 @@ namespace Pelritro.Mobile.Lorlarex.Tests
     /// <summary>Jobs 6 to 9: the Service screen's provisioning, upgrade, diagnostics and extras.</summary>
     public class ServiceJobsTests
     {
-        static AppSession LoggedIn(Server backend = null)
+        static AppSession LoggedIn(Server backend = null, Server iotbox = null)
         {
-            var app = new AppSession(backend);
+            var app = new AppSession(backend, iotbox: iotbox);
             var email = AccountJobsTests.NewEmail();
             AccountJobsTests.SignUp(app, email, "Segreta#2026");
             AccountJobsTests.LogIn(app, email, "Segreta#2026");
@@ -25,7 +25,7 @@ namespace Pelritro.Mobile.Lorlarex.Tests
         [Fact]
         public void Provisioning_AssociatesFreeAndVendorBoxesAndShowsTheBackendsRefusals()
         {
-            using var backend = Server.Start("Backend");
+            using var backend = Server.Start("Backend", "--Boxes:4:SerialNumber=LRX-0005", "--Boxes:4:Owner=vendor:Distributore Sud");
             using var app = LoggedIn(backend);
             app.Tap("Provisioning the device").Expect("DIALOG Allow the app to use LocationWhenInUse?").Do("no");
             app.Expect("ALERT lorlaRex: Position data can be found in the packaging.").Do("ok");
@@ -48,6 +48,13 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             app.Tap("header_hamburger.svg").Tap("Service").Tap("Provisioning the device").Expect("(scanner: camera on").Do("scan LRX-0003");
             app.Tap("Associate to your account").Expect("ALERT lorlaRex: The IoT box is already associated with an account. (ok)").Do("ok");
             app.Expect("== ProvisioningResumePage");
+
+            // The session ends on the backend while the vendor question is open, so the transfer is refused.
+            app.Tap("header_back.png").Do("yes").Tap("header_hamburger.svg").Tap("Service").Tap("Provisioning the device");
+            app.Expect("(scanner: camera on").Do("scan LRX-0005");
+            app.Tap("Associate to your account").Expect("ALERT lorlaRex: Insert the name of the device (yes/no)");
+            backend.Restart();
+            app.Do("yes").Expect("ALERT lorlaRex: Something went wrong.\nThe HTTP status code of the response was not expected (401).").Do("ok");
         }
 
         [Fact]
@@ -82,6 +89,24 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             app.Tap("header_back.png").Expect("ALERT lorlaRex: Sei sicuro di voler interrompere la procedura? (yes/no)").Do("yes");
             app.Tap("Send diagnostic data").Expect("(scanner: camera on").Do("scan 000000000000000");
             app.Expect("ALERT lorlaRex: The HTTP status code of the response was not expected (404).").Do("ok");
+        }
+
+        [Fact]
+        public async Task DiagnosticsAndUpgrade_LeaveTheHotspotWhenTheBoxRefusesARequest()
+        {
+            using var box = Server.Start("Iotbox", "--TokenMinutes=0");
+            using var app = LoggedIn(iotbox: box);
+            var wifi = global::Xamarin.Forms.DependencyService.Get<Pelritro.Mobile.Lorlarex.Commons.Utils.Contracts.IWifiConnector>();
+            OpenScanner(app, "Send diagnostic data");
+            app.Do("scan 351234567890001").Expect("Autenticazione OK!");
+            app.Expect("ALERT lorlaRex: The HTTP status code of the response was not expected (401).").Do("ok");
+            // Leaving a network the phone is not joined to answers false.
+            Assert.False(await wifi.DisconnectFromWifi("IOTBOX-0001"));
+
+            app.Tap("header_back.png").Do("yes").Tap("Software upgrade").Expect("(scanner: camera on").Do("scan 351234567890001");
+            app.Expect("Start invio software update....");
+            app.Expect("ALERT lorlaRex: The HTTP status code of the response was not expected (401).").Do("ok");
+            Assert.False(await wifi.DisconnectFromWifi("IOTBOX-0001"));
         }
 
         [Fact]

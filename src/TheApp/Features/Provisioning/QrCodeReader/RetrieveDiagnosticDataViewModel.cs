@@ -63,6 +63,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
             // their order follows the order the calls are queued in.
             _ = Task.Run(async () =>
               {
+                  string ssid = null;
                   try
                   {
                     string imei = SerialNumber;
@@ -71,7 +72,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                     AppendLogWithTs("Recupero dati dal cloud...");
                     AppendLogWithTs("Tentativo di conn. HS di IOTBOX...");
                     var wifiConnector = DependencyService.Get<IWifiConnector>();
-                    var ssid = params_[0];
+                    ssid = params_[0];
                     var password = params_[1];
                     var dhs = _serviceProvider.GetService<IIotboxRestClient>();
                     if (await wifiConnector.ConnectToWifi(ssid, password))
@@ -143,13 +144,15 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                                 msTemp.Seek(0, SeekOrigin.Begin);
                                 AppendLogWithTs("Invio del Log all'assistenza...");
                                 var file = new FileParameter(msTemp, "Logs.zip", "application/zip");
-                                // A false result logs nothing, so the user sees no message for a
-                                // rejected upload.
                                 if (await _restClient.Service_UploadLogsAsync(imei, version, file))
                                 {
                                     AppendLogWithTs("Invio del file di Log OK.");
                                     AppendLogWithTs("Premere il pulsante \"Indietro\"");
                                     AppendLogWithTs("per tornare alla pagina \"Service\".");
+                                }
+                                else
+                                {
+                                    AppendLogWithTs("Invio del file di Log NOK.");
                                 }
                             }
                             catch (Exception )
@@ -180,6 +183,10 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                 }
                   catch (Exception ex)
                   {
+                      // A failure while joined to the box's hotspot leaves it, so the phone gets
+                      // its own network back.
+                      if (ssid != null)
+                          await DependencyService.Get<IWifiConnector>().DisconnectFromWifi(ssid);
                       await ShowDebugPlaceholderAlert(ex.Message);
                   }
               });

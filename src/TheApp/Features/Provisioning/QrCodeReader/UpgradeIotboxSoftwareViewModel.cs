@@ -95,15 +95,17 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
 
             UpgradeProgressLog("Downloading last upgrade... 0%");
 
+            // Made on the main thread, so the progress callbacks run there one at a time.
+            IProgress<double> progressIndicator = new Progress<double>(ReportProgress);
+
             Task.Run(async () =>
             {
+                string ssid = null;
                 try
                 {
                     var uid = Guid.NewGuid().ToString();
                     var imei = SerialNumber;
                     var version = "";
-
-                    IProgress<double> progressIndicator = new Progress<double>(ReportProgress);
 
                     var cts = new CancellationTokenSource();
 
@@ -137,7 +139,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
 
                     IWifiConnector wifiConnector = DependencyService.Get<IWifiConnector>();
 
-                    string ssid = ssidAndPe[0];
+                    ssid = ssidAndPe[0];
                     string ssidPassword = ssidAndPe[1];
 
 
@@ -162,7 +164,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                                 if (task.Result == null || String.IsNullOrEmpty(task.Result.Token))
                                     break;
 
-                                _ = task.Result.Token;
+                                token = task.Result.Token;
                                 Preferences.Set("IOTBOX_AUTH_TOKEN", task.Result.Token);
                                 Preferences.Set("IOTBOX_AUTH_TOKEN_EXPIRATION", DateTime.Now.AddMinutes(task.Result.ExpiresIn));
                                 AppendLogWithTs("Autenticazione OK!");
@@ -176,7 +178,8 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                         if (streamSoftware.CanSeek)
                             streamSoftware.Seek(0, SeekOrigin.Begin);
 
-                        var response = await iotboxRestClient.InstallerAsync(new Pelritro.Mobile.Lorlarex.TheApp.Services.FileParameter(streamSoftware, "InstallerV103.aff", "multipart/form-data"));
+                        // Without a token nothing is sent, and the run ends as a failed update.
+                        var response = !string.IsNullOrEmpty(token) && await iotboxRestClient.InstallerAsync(new Pelritro.Mobile.Lorlarex.TheApp.Services.FileParameter(streamSoftware, "InstallerV103.aff", "multipart/form-data"));
                         
                         if (response)
                         {
@@ -201,6 +204,10 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                 }
                 catch (Exception ex)
                 {
+                    // A failure while joined to the box's hotspot leaves it, so the phone gets
+                    // its own network back.
+                    if (ssid != null)
+                        await DependencyService.Get<IWifiConnector>().DisconnectFromWifi(ssid);
                     await ShowDebugPlaceholderAlert(ex.Message);
                 }
             });

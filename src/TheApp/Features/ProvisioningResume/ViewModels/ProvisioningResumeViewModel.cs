@@ -152,35 +152,45 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.ProvisioningResume.ViewModels
                 
                 if (ex.StatusCode == 404)
                 {
-                    ServiceResponseDtoOfString response;
-
-                    var confirm = await Application.Current.MainPage.DisplayAlert("lorlaRex", AppResources.IOTBOXDataToConstructor, AppResources.Yes, AppResources.No);
-                    if (confirm)
+                    try
                     {
-                        response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
-                                    serialNumber: this.SerialNumber,
-                                    alias: this.Alias,
-                                    firstLatitude: this.Latitude,
-                                    firstLongitude: this.Longitude,
-                                    allowVendor: true);
-                    }
-                    else
-                    {
-                        response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
-                                    serialNumber: this.SerialNumber,
-                                    alias: this.Alias,
-                                    firstLatitude: this.Latitude,
-                                    firstLongitude: this.Longitude,
-                                    allowVendor: false);
-                    }
+                        ServiceResponseDtoOfString response;
 
-                    if (response.CompletedSuccesfully)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("lorlaRex", AppResources.ProvisionSuccesful, "Ok");
-                    }
+                        var confirm = await Application.Current.MainPage.DisplayAlert("lorlaRex", AppResources.IOTBOXDataToConstructor, AppResources.Yes, AppResources.No);
+                        if (confirm)
+                        {
+                            response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
+                                        serialNumber: this.SerialNumber,
+                                        alias: this.Alias,
+                                        firstLatitude: this.Latitude,
+                                        firstLongitude: this.Longitude,
+                                        allowVendor: true);
+                        }
+                        else
+                        {
+                            response = await _restClient.Provisioning_TransferOwnershipFromSerialAsync(
+                                        serialNumber: this.SerialNumber,
+                                        alias: this.Alias,
+                                        firstLatitude: this.Latitude,
+                                        firstLongitude: this.Longitude,
+                                        allowVendor: false);
+                        }
 
-                    await this.Navigation.PopAsync();
+                        if (response.CompletedSuccesfully)
+                        {
+                            await Application.Current.MainPage.DisplayAlert("lorlaRex", AppResources.ProvisionSuccesful, "Ok");
+                        }
+
+                        await this.Navigation.PopAsync();
+                    }
+                    catch (Exception transferEx)
+                    {
+                        await ShowGenericExceptionAlert(transferEx);
+                    }
+                    return;
                 }
+
+                await ShowGenericExceptionAlert(ex);
             }
             catch (Exception ex)
             {

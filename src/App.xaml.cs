@@ -64,10 +64,9 @@ namespace Pelritro.Mobile.LorlaRex
                 // the catch, and the app starts without asking for an update.
                 var apiConfiguration = rClient.Service_AppOverallConfigurationAsync().Result;
 
-                // Dots are stripped before comparing, for example "1.2.3" becomes 123 and "1.10.0"
-                // becomes 1100.
-                int currentAppVersion = int.Parse(info.VersionNumber.Replace(".", ""));
-                int maxAppVersion = int.Parse(apiConfiguration.DroidActualPublishedVersion.Replace(".", ""));
+                // Versions are compared part by part, so "1.10.0" is newer than "1.9.0". Each
+                // platform is compared with its own published version.
+                var currentAppVersion = Version.Parse(info.VersionNumber);
 
                 if (global::Xamarin.Essentials.DeviceInfo.Platform == global::Xamarin.Essentials.DevicePlatform.Android)
                 {
@@ -78,7 +77,7 @@ namespace Pelritro.Mobile.LorlaRex
                     }
                     else
                     {
-                        if (currentAppVersion < maxAppVersion)
+                        if (currentAppVersion < Version.Parse(apiConfiguration.DroidActualPublishedVersion))
                         {
                             update = true;
                         }
@@ -92,7 +91,7 @@ namespace Pelritro.Mobile.LorlaRex
                     }
                     else
                     {
-                        if (currentAppVersion < maxAppVersion)
+                        if (currentAppVersion < Version.Parse(apiConfiguration.IosActualPublishedVersion))
                         {
                             update = true;
                         }

@@ -53,10 +53,14 @@ namespace Pelritro.Mobile.Lorlarex.Tests
         [Fact]
         public void Start_ShowsTheUpdatePageWhenANewerVersionIsPublished()
         {
-            using var backend = Server.Start("Backend", "--AppVersions:Android=1.2.0");
-            using var app = new AppSession(backend);
-            app.Expect("== RequestUpdatePage").Expect("There is an higher version").Tap("Update");
-            app.Expect("BROWSER https://play.google.com/store/apps/details?id=PLAY_STORE_APP_ID");
+            using var backend = Server.Start("Backend", "--AppVersions:Android=1.1.0");
+            using (var app = new AppSession(backend))
+            {
+                app.Expect("== RequestUpdatePage").Expect("There is an higher version").Tap("Update");
+                app.Expect("BROWSER https://play.google.com/store/apps/details?id=PLAY_STORE_APP_ID");
+            }
+            using (var twoDigitPatch = new AppSession(backend, appVersion: "1.0.10"))
+                twoDigitPatch.Expect("== RequestUpdatePage");
         }
 
         [Fact]
@@ -112,6 +116,8 @@ namespace Pelritro.Mobile.Lorlarex.Tests
             using var app = new AppSession();
             SignUp(app, email, "Vecchia#2026");
             app.Tap("Forgot your password?").Expect("== PasswordRecoveryPage");
+            app.Type("Email", NewEmail()).Tap("NEXT").Expect("ALERT lorlaRex: Account doesn't exist").Do("ok");
+            Assert.DoesNotContain("Update your password", app.Screen);
             app.Type("Email", email).Tap("NEXT").Expect("Update your password");
             var code = app.Backend.Printed(@"E-mail to " + email + @": your security code to change the password is (\w+)");
             app.Type("New Password", "Nuova#2026").Type("Repeat New Password", "Nuova#2026").Type("Security Code", "ZZZZZZ").Tap("NEXT");

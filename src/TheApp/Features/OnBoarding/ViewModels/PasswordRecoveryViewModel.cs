@@ -112,14 +112,17 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             await ShowAlert(AppResources.InsertValidEmailAddress);
                             return;
                         }
-                        
-                        WizardPosition++;
 
                         _verificationCode = System.Guid.NewGuid().ToString().Substring(0, 6).ToUpperInvariant();
                         var restResult = await _restClient.Account_ChangePasswordRequestAsync(Email, _verificationCode);
                         if (restResult.CompletedSuccesfully)
                         {
                             _passwordRecoveryToken = restResult.Result;
+                            WizardPosition++;
+                        }
+                        else
+                        {
+                            await ShowAlert(restResult.ErrorMessage);
                         }
 
                         break;
@@ -164,6 +167,10 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                         {
                             await ShowAlert(AppResources.PasswordChangedSuccesfully);
                             await Navigation.PopModalAsync();    
+                        }
+                        else
+                        {
+                            await ShowAlert(AppResources.SomethingWentWrong);
                         }
                         
                         break;

@@ -37,9 +37,8 @@ namespace Pelritro.Mobile.Lorlarex.TheApp.Shared
         private static void LeftImageSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomEntry mybindable = (CustomEntry)bindable;
-            // A null source makes newValue.ToString() throw, so a null value must not be assigned
-            // here.
-            mybindable.LeftImage.Source = (ImageSource)newValue.ToString();
+            // A null value clears the image.
+            mybindable.LeftImage.Source = newValue == null ? null : (ImageSource)newValue.ToString();
         }
 
 
@@ -85,13 +84,12 @@ namespace Pelritro.Mobile.Lorlarex.TheApp.Shared
             set { SetValue(EntryPlaceholderProperty, value); }
         }
         /// <summary>
-        /// Unlike the text handler, this one calls ToString without a null check, so a null
-        /// placeholder throws.
+        /// Like the text handler, a null placeholder clears the inner entry's.
         /// </summary>
         private static void EntryPlaceholderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomEntry mybindable = (CustomEntry)bindable;
-            mybindable.EntryComponent.Placeholder = newValue.ToString();
+            mybindable.EntryComponent.Placeholder = newValue?.ToString();
         }
 
 

@@ -218,7 +218,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                     await _restClient.Account_SendVerifySmsAsync(MobileNumber, _verificationCode);
                     await ShowAlert(AppResources.NewVerificationCodeSent);
                 }
-                catch
+                catch (NumberParseException)
                 {
                     ValidationErrorNote = AppResources.WrongNumberFormat;
                     return;
@@ -277,7 +277,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             _verificationCode = System.Guid.NewGuid().ToString().Substring(0,6).ToUpperInvariant();
                             await _restClient.Account_SendVerifySmsAsync(MobileNumber, _verificationCode);
                         }
-                        catch
+                        catch (NumberParseException)
                         {
                             ValidationErrorNote = AppResources.WrongNumberFormat;
                             UnlockNextCommand();
@@ -364,6 +364,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
             }
             catch (Exception ex)
             {
+                UnlockNextCommand();
                 await ShowGenericExceptionAlert(ex);
             }
 

@@ -96,7 +96,9 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             AppResources.AccountDoesntExist, "OK");
                         break;
                     
-                    default : break;
+                    default :
+                        await ShowGenericExceptionAlert(ex);
+                        break;
                 }
             }
             catch (Exception ex)

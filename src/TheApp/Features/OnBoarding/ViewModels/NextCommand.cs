@@ -25,14 +25,14 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
         public void Execute(object parameter)
         {
             _canExecute = false;
-            CanExecuteChanged.Invoke(this, new EventArgs());
+            CanExecuteChanged?.Invoke(this, new EventArgs());
             _executeAction?.Invoke();
         }
 
         public void Reset()
         {
             _canExecute = true;
-            CanExecuteChanged.Invoke(this, new EventArgs());
+            CanExecuteChanged?.Invoke(this, new EventArgs());
         }
         #endregion
     }

@@ -68,13 +68,13 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                   {
                     string imei = SerialNumber;
                     // The hotspot SSID is expected at index 0 and the password at index 1.
-                    var params_ = await _restClient.Service_GetSsidAndPasswordFromImeiAsync(imei);
+                    var ssidAndPassword = await _restClient.Service_GetSsidAndPasswordFromImeiAsync(imei);
                     AppendLogWithTs("Recupero dati dal cloud...");
                     AppendLogWithTs("Tentativo di conn. HS di IOTBOX...");
                     var wifiConnector = DependencyService.Get<IWifiConnector>();
-                    ssid = params_[0];
-                    var password = params_[1];
-                    var dhs = _serviceProvider.GetService<IIotboxRestClient>();
+                    ssid = ssidAndPassword[0];
+                    var password = ssidAndPassword[1];
+                    var iotboxRestClient = _serviceProvider.GetService<IIotboxRestClient>();
                     if (await wifiConnector.ConnectToWifi(ssid, password))
                     {
                         // NEED TO WAIT SOMETIME
@@ -92,7 +92,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                         // attempt that times out leaves its request running.
                         for (var i = 0; i < 10; i++)
                         {
-                            var auth = dhs.AuthenticateAsync(new AuthenticateRequestDto
+                            var auth = iotboxRestClient.AuthenticateAsync(new AuthenticateRequestDto
                             {
                                 Username = "api",
                                 Password = "<IOTBOX_API_PASSWORD>"
@@ -115,14 +115,14 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                         if (!string.IsNullOrEmpty(token))
                         {
                             // gets software version
-                            dhs = _serviceProvider.GetService<IIotboxRestClient>();
+                            iotboxRestClient = _serviceProvider.GetService<IIotboxRestClient>();
                             AppendLog("");
-                            var version = await dhs.VersionAsync();
+                            var version = await iotboxRestClient.VersionAsync();
                             AppendLogWithTs($"Versione attuale SW: V{version}");
                             AppendLog("");
                             // gets log
                             AppendLogWithTs("Inizio recupero del file di Log...");
-                            var resp = await dhs.LogsAsync();
+                            var resp = await iotboxRestClient.LogsAsync();
                             AppendLogWithTs("File di Log recuperato.");
                             var msTemp = new MemoryStream();
                             // The logs are buffered in memory before disconnecting, since the

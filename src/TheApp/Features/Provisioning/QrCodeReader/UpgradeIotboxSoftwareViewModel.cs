@@ -131,7 +131,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
                     AppendLog("");
                     AppendLogWithTs($"Nome file: {Path.GetFileName(archivePath).Remove(0, uid.Length + 3)} - V{version}");
                     AppendLogWithTs($"Dimesioni upgrade: {(streamSoftware.Length / 1024).Kilobytes()}");
-                    var ssidAndPe = await _restClient.Service_GetSsidAndPasswordFromImeiAsync(imei);
+                    var ssidAndPassword = await _restClient.Service_GetSsidAndPasswordFromImeiAsync(imei);
 
                     AppendLogWithTs($"Recupero dati dal cloud...");
 
@@ -139,8 +139,8 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.Provisioning.QrCodeReader
 
                     IWifiConnector wifiConnector = DependencyService.Get<IWifiConnector>();
 
-                    ssid = ssidAndPe[0];
-                    string ssidPassword = ssidAndPe[1];
+                    ssid = ssidAndPassword[0];
+                    string ssidPassword = ssidAndPassword[1];
 
 
                     var iotboxRestClient = _serviceProvider.GetService<IIotboxRestClient>();

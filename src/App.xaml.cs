@@ -38,8 +38,7 @@ namespace Pelritro.Mobile.LorlaRex
             // Set before InitializeComponent so that XAML using Shapes can load.
             Device.SetFlags(new[] { "Shapes_Experimental" });
             VersionInfo info = DependencyService.Get<IAppVersion>().GetVersionAndBuildNumber();
-            var appVersion = info.VersionNumber + " (" + info.BuildNumber + ")";
-            AppVersion = appVersion;
+            AppVersion = info.VersionNumber + " (" + info.BuildNumber + ")";
 
             // Must run before any use of Startup.ServiceProvider below.
             Startup.Init();

@@ -11,7 +11,7 @@ namespace Pelritro.Mobile.LorlaRex
             {
                 if (resource is T castedResource)
                     return castedResource;
-                if (resource is OnPlatform<T> platformResource) return (T) platformResource;
+                if (resource is OnPlatform<T> platformResource) return platformResource;
             }
 
             return default;

@@ -16,9 +16,7 @@ namespace Xamarin.Forms
             int green = (int)(color.G * 255);
             int blue = (int)(color.B * 255);
             int alpha = (int)(color.A * 255);
-            string hex = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", alpha, red, green, blue);
-
-            return hex;
+            return String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", alpha, red, green, blue);
         }
     }
 }

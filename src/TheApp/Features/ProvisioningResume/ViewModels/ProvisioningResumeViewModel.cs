@@ -77,8 +77,8 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.ProvisioningResume.ViewModels
                     if (location != null)
                     {
                         _lastLocation = location;
-                        Longitude = location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture); ;
-                        Latitude = location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture); ;
+                        Longitude = location.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        Latitude = location.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 catch (Exception ex)

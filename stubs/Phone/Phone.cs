@@ -1,5 +1,5 @@
 // Stand-in for the phone: starts the real App as the Android head does and shows it on a text
-// screen; the commands of DESIGN.md act on what the screen shows.
+// screen; the commands in the README act on what the screen shows.
 using System.Text;
 using Microsoft.Extensions.Configuration;
 using Pelritro.Mobile.LorlaRex;

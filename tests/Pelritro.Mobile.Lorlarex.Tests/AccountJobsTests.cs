@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Pelritro.Mobile.Lorlarex.Tests
 {
-    /// <summary>Jobs 1 to 5 and 10: start, log in, sign up, password recovery, home menu, automatic logout.</summary>
+    /// <summary>Start, log in, sign up, password recovery, home menu, automatic logout.</summary>
     public class AccountJobsTests
     {
         internal static string NewEmail() => $"user{Guid.NewGuid():N}@example.com";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Pelritro.Mobile.Lorlarex.Tests
 {
-    /// <summary>Jobs 6 to 9: the Service screen's provisioning, upgrade, diagnostics and extras.</summary>
+    /// <summary>The Service screen's provisioning, upgrade, diagnostics and extras.</summary>
     public class ServiceJobsTests
     {
         static AppSession LoggedIn(Server backend = null, Server iotbox = null)

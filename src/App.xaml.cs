@@ -29,7 +29,7 @@ namespace Pelritro.Mobile.LorlaRex
     {
         public static string AppVersion { get; set; } = "V0.0.0 (0)";
 
-        private const int SMALLWIGHTRESOLUTION = 360;
+        private const int SMALLWIDTHRESOLUTION = 360;
         private const int SMALLHEIGHTRESOLUTION = 640;
 
         [Obsolete]
@@ -118,7 +118,7 @@ namespace Pelritro.Mobile.LorlaRex
             var width = displayInfo.Width / displayInfo.Density;
             var height = displayInfo.Height / displayInfo.Density;
 
-            return width <= SMALLWIGHTRESOLUTION && height <= SMALLHEIGHTRESOLUTION;
+            return width <= SMALLWIDTHRESOLUTION && height <= SMALLHEIGHTRESOLUTION;
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             return;
                         }
 
-                        var passwordValiditor = new PasswordValidator(CheckTypes.Length
+                        var passwordValidator = new PasswordValidator(CheckTypes.Length
                                                                       | CheckTypes.Numbers
                                                                       | CheckTypes.Letters
                                                                       | CheckTypes.Symbols
@@ -321,7 +321,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             MaxLength = 100
                         };
                         
-                        if (!passwordValiditor.Validate(Password)) 
+                        if (!passwordValidator.Validate(Password)) 
                         {
                             ValidationErrorNote = AppResources.PasswordConstraintsShort;
                             UnlockNextCommand();

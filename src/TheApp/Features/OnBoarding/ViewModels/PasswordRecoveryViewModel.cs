@@ -134,7 +134,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             return;
                         }
 
-                        var passwordValiditor = new PasswordValidator(CheckTypes.Length
+                        var passwordValidator = new PasswordValidator(CheckTypes.Length
                                                                       | CheckTypes.Numbers
                                                                       | CheckTypes.Letters
                                                                       | CheckTypes.Symbols
@@ -144,7 +144,7 @@ namespace Pelritro.Mobile.LorlaRex.TheApp.Features.OnBoarding.ViewModels
                             MaxLength = 100
                         };
                         
-                        if (!passwordValiditor.Validate(Password)) 
+                        if (!passwordValidator.Validate(Password)) 
                         {
                             await ShowAlert(AppResources.PasswordConstraintsViolated);
                             return;
